@@ -492,7 +492,7 @@ namespace ThorClient
                 throw new ThorException(ex.Message);
             }
 
-            string filePath = Path.GetTempPath() + stationId.ToString() + "_" + year.ToString() + ".wea";
+            string filePath = Path.GetTempPath() + stationId.ToString() + "_" + year.ToString() + "." + fileFormat;
             string result = String.Empty;
             if (!File.Exists(filePath))
             {
@@ -785,7 +785,7 @@ namespace ThorClient
         private string GetAuthrozationHeader(string consumerKey, string consumerSecret)
         {
             OAuthBase ab = new OAuthBase();
-            Uri uri = new Uri((!String.IsNullOrEmpty(ConfigurationManager.AppSettings["Provider"])) ? ConfigurationManager.AppSettings["Provider"]:"https://climateserver.example/ThorService.svc");
+            Uri uri = new Uri((!String.IsNullOrEmpty(providerUrl)) ? providerUrl : (!String.IsNullOrEmpty(ConfigurationManager.AppSettings["Provider"])) ? ConfigurationManager.AppSettings["Provider"]:"https://climateserver.example/ThorService.svc");
 
             string nonce = ab.GenerateNonce();
             string timestamp = ab.GenerateTimeStamp();
