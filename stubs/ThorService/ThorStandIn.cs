@@ -244,7 +244,7 @@ namespace ThorService
                 coolingDryBulb = months.Select(hours => Percentile(hours.Select(h => v[0][h]), 0.996)).ToArray(),
                 coolingWetBulb = months.Select(hours => Percentile(hours.Select(h => v[1][h]), 0.996)).ToArray(),
                 meanDailyRange = months.Select(hours => (float)hours.Where(h => h % 24 == 0)
-                    .Average(d => v[0].Skip(d).Take(24).Max() - v[0].Skip(d).Take(24).Min())).ToArray(),
+                    .Select(d => new ArraySegment<double>(v[0], d, 24)).Average(day => day.Max() - day.Min())).ToArray(),
                 clearness = (float)(1 - v[4].Average() / 10),
                 elevation = s.Elevation
             };
@@ -283,16 +283,20 @@ namespace ThorService
             Func<string, Func<int, string>, byte[]> text = (head, line) => Encoding.ASCII.GetBytes(
                 head + String.Concat(Enumerable.Range(0, Hours).Select(h => line(h) + "\n")));
             Func<int, string, string> values = (h, separator) => String.Join(separator, v.Select(row => row[h].ToString("0.0", Inv)));
-            Func<int, DateTime> time = h => new DateTime(2001, 1, 1).AddHours(h);
+            Func<int, string, string> stamp = (h, separator) =>
+            {
+                DateTime time = new DateTime(2001, 1, 1).AddHours(h);
+                return String.Join(separator, time.Month, time.Day, time.Hour + 1) + separator;
+            };
             switch (fileFormat)
             {
                 case "csv":
                     return text("hour," + String.Join(",", Variables) + "\n", h => h + "," + values(h, ","));
                 case "epw":
                     return text(String.Format(Inv, "LOCATION,{0},{1},{2},{3},{4}\n", s.Name, s.Id, s.Latitude, s.Longitude, s.Elevation),
-                        h => String.Format("{0},{1},{2},{3},", year, time(h).Month, time(h).Day, time(h).Hour + 1) + values(h, ","));
+                        h => year + "," + stamp(h, ",") + values(h, ","));
                 case "wea":
-                    return text("", h => String.Format("{0} {1} {2} ", time(h).Month, time(h).Day, time(h).Hour + 1) + values(h, " "));
+                    return text("", h => stamp(h, " ") + values(h, " "));
                 case "bin":
                     MemoryStream stream = new MemoryStream();
                     using (BinaryWriter writer = new BinaryWriter(stream))
