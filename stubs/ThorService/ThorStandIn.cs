@@ -125,10 +125,15 @@ namespace ThorService
             return hourly[i];
         }
 
-        // month (1..12) of an hour of a 365-day year
+        // the time of an hour of a 365-day year
+        private static DateTime Time(int hour)
+        {
+            return new DateTime(2001, 1, 1).AddHours(hour);
+        }
+
         private static int Month(int hour)
         {
-            return new DateTime(2001, 1, 1).AddHours(hour).Month;
+            return Time(hour).Month;
         }
 
         private static int[] HoursOf(params int[] months)
@@ -285,7 +290,7 @@ namespace ThorService
             Func<int, string, string> values = (h, separator) => String.Join(separator, v.Select(row => row[h].ToString("0.0", Inv)));
             Func<int, string, string> stamp = (h, separator) =>
             {
-                DateTime time = new DateTime(2001, 1, 1).AddHours(h);
+                DateTime time = Time(h);
                 return String.Join(separator, time.Month, time.Day, time.Hour + 1) + separator;
             };
             switch (fileFormat)
