@@ -664,6 +664,10 @@ namespace ThorClient
             {
                 throw new ThorException(ex.Message);
             }
+            finally
+            {
+                service.Close();
+            }
 
             return result;
         }
