@@ -786,7 +786,7 @@ namespace ThorClient
         #endregion //method definitons
 
         #region Authentication
-        private string GetAuthrozationHeader(string consumerKey, string consumerSecret)
+        private string GetAuthorizationHeader(string consumerKey, string consumerSecret)
         {
             OAuthBase ab = new OAuthBase();
             Uri uri = new Uri((!String.IsNullOrEmpty(providerUrl)) ? providerUrl : (!String.IsNullOrEmpty(ConfigurationManager.AppSettings["Provider"])) ? ConfigurationManager.AppSettings["Provider"]:"https://climateserver.example/ThorService.svc");
@@ -819,7 +819,7 @@ namespace ThorClient
         {
             var httpRequestProperty = new HttpRequestMessageProperty();
             httpRequestProperty.Headers[HttpRequestHeader.Authorization] =
-                AppendSerialNumber(GetAuthrozationHeader(consumerKey, consumerSecret), serialNumber);
+                AppendSerialNumber(GetAuthorizationHeader(consumerKey, consumerSecret), serialNumber);
             OperationContext.Current.OutgoingMessageProperties[HttpRequestMessageProperty.Name] = httpRequestProperty;
         }
         #endregion
