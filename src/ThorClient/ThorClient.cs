@@ -106,7 +106,7 @@ namespace ThorClient
         #region Private Methods
         private bool IsValidStationType(int staType)
         {
-            if (staType < -1 || staType > 8) return false;
+            if (staType < (int)EnumStationType.any || staType > (int)EnumStationType.uk) return false;
             else return true;
         }
 
