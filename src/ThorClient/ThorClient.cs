@@ -559,7 +559,7 @@ namespace ThorClient
             {
                 throw new ThorException(ex.Message);
             }
-            LoadCalcWx result = new ThorClient.ThorReference.LoadCalcWx();
+            LoadCalcWx result;
             try
             {
                 using (new OperationContextScope(service.InnerChannel))
@@ -808,8 +808,7 @@ namespace ThorClient
 
         private string AppendSerialNumber(string headerString, string serialNumber)
         {
-            string result = String.Empty;
-            result = String.Format("{0},serial_number=\"{1}\"", headerString, HttpUtility.UrlEncode(serialNumber));
+            string result = String.Format("{0},serial_number=\"{1}\"", headerString, HttpUtility.UrlEncode(serialNumber));
             Debug.Write("headerString=" + headerString + "\n");
 
             return result; 
